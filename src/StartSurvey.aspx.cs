@@ -1,0 +1,23 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace dalsator.co.uk_2018_2
+{
+    public partial class StartSurvey : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void btnNext_Click(object sender, EventArgs e)
+        {
+            string companyID = Request.QueryString["companyID"].ToString();
+            Response.Redirect("http://www.briravanengineering.example/RunSurvey.aspx?Survey=" + Request.QueryString["Survey"].ToString() + "&Page=1&companyID="
+                + companyID + "&companyName=" + Request.QueryString["companyName"].ToString()
+                + "&Date=" + DateTime.Now.ToShortDateString().Replace("/","-"), true);
+        }
+    }
+}

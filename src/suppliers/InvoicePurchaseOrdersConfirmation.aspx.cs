@@ -1,0 +1,43 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.Sql;
+using System.Data.SqlClient;
+using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+
+namespace dalsator.co.uk_2018_2.suppliers
+{
+    public partial class InvoicePurchaseOrdersConfirmation : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+            {
+                BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
+                using (ws)
+                {
+                    Boolean check = ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString());
+                    if (check == true)
+                    {
+                        loadRecords(Request.Cookies["UserSettings"]["SessionID"].ToString());
+                    }
+                    else
+                    {
+
+                        Response.Redirect("/Account.aspx");
+                    }
+                }
+            }
+            else
+            {
+                Response.Redirect("/Account.aspx");
+            }
+        }
+
+        protected void loadRecords(String sid)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace dalsator.co.uk_2018_2.suppliers
+{
+    public partial class PurchaseEnquiryReturnDetailsDirect
+    {
+        protected global::System.Web.UI.WebControls.Button Button1;
+
+        protected global::System.Web.UI.WebControls.Button Button2;
+
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+
+        protected global::System.Web.UI.WebControls.Button Button3;
+
+        protected global::System.Web.UI.WebControls.Button submit;
+
+        protected global::System.Web.UI.WebControls.Label lblError;
+    }
+}

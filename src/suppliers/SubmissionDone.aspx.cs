@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.Sql;
+using System.Data.SqlClient;
+
+namespace dalsator.co.uk_2018_2.suppliers
+{
+    public partial class SubmissionDone : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

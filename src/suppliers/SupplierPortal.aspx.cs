@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+
+namespace dalsator.co.uk_2018_2.suppliers
+{
+    public partial class SupplierPortal : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+            {
+                BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
+                using (ws)
+                {
+                    lblName.Text = "Logged In As: " + ws.getCompanyName(Request.Cookies["UserSettings"]["SessionID"].ToString());
+                    lblName.Visible = true;
+                }
+            }
+        }
+    }
+}
