@@ -39,7 +39,7 @@ namespace dalsator.co.uk_2018_2
                 string body = "Message from: " + HttpUtility.HtmlEncode(name.Text) + "<br /> Reply Email: " + HttpUtility.HtmlEncode(emailad.Text) + "<br />Telephone: " + HttpUtility.HtmlEncode(tel.Text) + "<br /><br />" + HttpUtility.HtmlEncode(message.Text);
                 myMail.Body = body;
                 SmtpClient mySmtpClient = new SmtpClient();
-                mySmtpClient.Host = "192.168.7.230";
+                mySmtpClient.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
 
                 mySmtpClient.Port = 25;
 
@@ -78,7 +78,7 @@ namespace dalsator.co.uk_2018_2
                 if (string.IsNullOrEmpty(secretKey)) return false;
                 var googleReply = client.DownloadString(
                     string.Format(
-                    "https://www.google.com/recaptcha/api/siteverify?secret={0}&response={1}",
+                    System.Configuration.ConfigurationManager.AppSettings["ReCaptchaVerifyUrl"] + "?secret={0}&response={1}",
                     secretKey, encodedResponse));
 
                 var serializer = new System.Web.Script.Serialization.JavaScriptSerializer();

@@ -21,7 +21,7 @@ namespace dalsator.co.uk_2018_2
 
             //WRITE SURVEY TO DB
             string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                     "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                                     "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                                     "connection timeout=5";
             SqlConnection myConnection = new SqlConnection(connectionLine);
             string myQuery;
@@ -66,7 +66,7 @@ namespace dalsator.co.uk_2018_2
             htmlBody += "<td><b>Answer</b></td>";
 
             string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                     "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                                     "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                                     "connection timeout=5;MultipleActiveResultSets=True";
             SqlConnection myConnection = new SqlConnection(connectionLine);
             SqlCommand myCommand = new SqlCommand();
@@ -170,7 +170,7 @@ namespace dalsator.co.uk_2018_2
 
             SmtpClient smtpClient = new SmtpClient();
 
-            smtpClient.Host = "192.168.7.230";
+            smtpClient.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
 
             smtpClient.Port = 25;
 

@@ -13,7 +13,7 @@ namespace dalsator.co.uk_2018_2
         protected void Page_Load(object sender, EventArgs e)
         {
             Response.Cookies["UserSettings"]["SessionID"] = "Expired";
-            Response.Redirect("http://briravanengineering.example/Default.aspx");
+            Response.Redirect("/Default.aspx");
         }
     }
 }

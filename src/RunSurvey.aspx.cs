@@ -88,7 +88,7 @@ namespace dalsator.co.uk_2018_2
                 foreach (int answer in answers)
                 {
                     string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                        "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                                        "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                                         "connection timeout=5";
                     SqlConnection myConnection = new SqlConnection(connectionLine);
                     SqlCommand myCommand = new SqlCommand();
@@ -140,7 +140,7 @@ namespace dalsator.co.uk_2018_2
                 //check to see whether this is the last page..
                 int notLastPage = 0;
                 string connectionLine2 = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                              "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                              "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                               "connection timeout=5";
                 SqlConnection myConnection2 = new SqlConnection(connectionLine2);
                 SqlCommand myCommand2 = new SqlCommand();
@@ -168,11 +168,11 @@ namespace dalsator.co.uk_2018_2
                 if (notLastPage == 0)
                 {
                     page++;
-                    Response.Redirect("http://www.briravanengineering.example/RunSurvey.aspx?Survey=" + survey.ToString() + "&Page=" + page.ToString() + "&companyID=" + companyID + "&companyName=" + companyName, true);
+                    Response.Redirect("/RunSurvey.aspx?Survey=" + survey.ToString() + "&Page=" + page.ToString() + "&companyID=" + companyID + "&companyName=" + companyName, true);
                 }
                 else if  (notLastPage == 1)
                 {
-                    Response.Redirect("http://www.briravanengineering.example/EndSurvey.aspx?Survey=" + survey.ToString()  + "&companyID=" + companyID + "&companyName=" + companyName, true);
+                    Response.Redirect("/EndSurvey.aspx?Survey=" + survey.ToString()  + "&companyID=" + companyID + "&companyName=" + companyName, true);
                 }
                 else
                 {

@@ -15,7 +15,7 @@ namespace dalsator.co.uk_2018_2
         protected void btnNext_Click(object sender, EventArgs e)
         {
             string companyID = Request.QueryString["companyID"].ToString();
-            Response.Redirect("http://www.briravanengineering.example/RunSurvey.aspx?Survey=" + Request.QueryString["Survey"].ToString() + "&Page=1&companyID="
+            Response.Redirect("/RunSurvey.aspx?Survey=" + Request.QueryString["Survey"].ToString() + "&Page=1&companyID="
                 + companyID + "&companyName=" + Request.QueryString["companyName"].ToString()
                 + "&Date=" + DateTime.Now.ToShortDateString().Replace("/","-"), true);
         }

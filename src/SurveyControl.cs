@@ -27,7 +27,7 @@ public class SurveyControl
     public string writeTitle(int page, int survey)
     {
         string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                          "connection timeout=5";
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT page_title, percent_complete FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString();
@@ -55,7 +55,7 @@ public class SurveyControl
     public string writeHeader(int page, int survey)
     {
         string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                          "connection timeout=5";
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT page_title, percent_complete FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString();
@@ -84,7 +84,7 @@ public class SurveyControl
     public string writeQuestion(int question, int page, int survey)
     {
         string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=192.168.7.230\\SQLEXPRESS; Trusted_Connection=no; database=Survey_DB; " +
+                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
                          "connection timeout=5";
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT * FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString() + " AND question_no = " + question.ToString();

@@ -11,7 +11,7 @@ namespace dalsator.co.uk_2018_2.Apps
     public class NonProductiveInputMoreDetails1 : System.Web.UI.Page
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
-        private static string connectionString = "server=192.168.7.230\\SQLEXPRESS; user id=DHCV10; password=YOUR_PASSWORD; initial catalog='BriravanEngineering'; Trusted_Connection=no;Max Pool Size=2000;";
+        private static string connectionString = "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; user id=DHCV10; password=YOUR_PASSWORD; initial catalog='BriravanEngineering'; Trusted_Connection=no;Max Pool Size=2000;";
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -5,7 +5,7 @@ namespace dalsator.co.uk_2018_2.customers
     public class DocumentDownload : System.Web.UI.Page
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
-        protected static string filePathRoot = @"G:\root\Web_Sites\whitelandengineering.co.uk\temp\";
+        protected static string filePathRoot = System.Configuration.ConfigurationManager.AppSettings["DocumentTempFolder"];
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data;
 using System.Data.Sql;
 using System.Data.SqlClient;
-using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+using dalsator.co.uk_2018_2.uk.co.briravanengineering.api;
 using System.Web.UI.HtmlControls;
 using System.Net.Mail;
 using System.Web.UI.WebControls;

@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.Sql;
 using System.Data.SqlClient;
-using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+using dalsator.co.uk_2018_2.uk.co.briravanengineering.api;
 
 namespace dalsator.co.uk_2018_2.suppliers
 {

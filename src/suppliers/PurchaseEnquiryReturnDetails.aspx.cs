@@ -6,7 +6,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data;
 using System.Data.Sql;
 using System.Data.SqlClient;
-using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+using dalsator.co.uk_2018_2.uk.co.briravanengineering.api;
 using System.Net;
 using System.Net.Mail;
 using System.Web.UI.WebControls;
@@ -212,7 +212,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     mm.Subject = "Purchase Enquiry Update Alert: PE- " + peid.ToString() + " - " + companyname;
                     mm.IsBodyHtml = true;
                     SmtpClient smtp = new SmtpClient();
-                    smtp.Host = "192.168.7.230";
+                    smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
                     smtp.Port = 25;
                     NetworkCredential AuthenticationInfo = new NetworkCredential("website@portal.example", "<SMTP_PASSWORD>");
                     smtp.UseDefaultCredentials = false;

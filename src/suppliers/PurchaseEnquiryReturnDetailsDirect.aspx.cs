@@ -197,7 +197,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     message.IsBodyHtml = true;
                     SmtpClient smtp = new SmtpClient();
 
-                    smtp.Host = "192.168.7.230";
+                    smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
                     smtp.Port = 25;
                     NetworkCredential networkCredential = new NetworkCredential("website@portal-mail.example", "SMTP_PASSWORD");
                     smtp.UseDefaultCredentials = false;

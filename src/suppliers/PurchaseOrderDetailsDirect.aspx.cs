@@ -130,7 +130,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     SmtpClient smtp = new SmtpClient();
 
-                    smtp.Host = "192.168.7.230"; //Or your SMTP Server Address
+                    smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"]; //Or your SMTP Server Address
                     smtp.Port = 25;
                     NetworkCredential SMTPUserInfo = new NetworkCredential("website@supplier-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
                     smtp.UseDefaultCredentials = false;

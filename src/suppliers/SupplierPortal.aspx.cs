@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using dalsator.co.uk_2018_2.uk.co.melnolor.api;
+using dalsator.co.uk_2018_2.uk.co.briravanengineering.api;
 
 namespace dalsator.co.uk_2018_2.suppliers
 {
