@@ -40,10 +40,11 @@ wait_port() {
 start() {
     stop 2>/dev/null
     install && build || return 1
-    mkdir -p "$RUN/mail" "$RUN/sql" "$RUN/datahub" "$RUN/nginx"
-    rm -rf "$RUN/mail"/* "$RUN/sql"/* "$RUN/datahub"/*
-    # mail server: every mail received is kept in the maildir .run/mail
-    /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox "$RUN/mail" > "$RUN/smtp.log" 2>&1 &
+    rm -rf "$RUN/mail" "$RUN/sql" "$RUN/datahub"
+    mkdir -p "$RUN/mail/cur" "$RUN/mail/new" "$RUN/mail/tmp" "$RUN/sql" "$RUN/datahub" "$RUN/nginx"
+    # mail server: every mail received is kept in the maildir .run/mail; like common servers it takes
+    # lines past SMTP's 1000 characters (Mono's SmtpClient sends a base64 body as one line)
+    /usr/bin/python3 -c 'import sys, aiosmtpd.smtp, aiosmtpd.main; aiosmtpd.smtp.SMTP.line_length_limit = 65536; aiosmtpd.main.main(sys.argv[1:])' -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox "$RUN/mail" > "$RUN/smtp.log" 2>&1 &
     echo $! > "$RUN/smtp.pid"
     dotnet "$RUN/bin/sql/SqlServer.dll" 127.0.0.1 $SQL_PORT "$RUN/sql" "$ROOT/stubs/SqlServer" > "$RUN/sql.log" 2>&1 &
     echo $! > "$RUN/sql.pid"

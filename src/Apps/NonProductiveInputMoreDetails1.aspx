@@ -1,0 +1,12 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="NonProductiveInputMoreDetails1.aspx.cs" Inherits="dalsator.co.uk_2018_2.Apps.NonProductiveInputMoreDetails1" %>
+<!DOCTYPE html>
+<html>
+<head>
+    <title>Work Centres</title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <% writeButtons(); %>
+    </form>
+</body>
+</html>
