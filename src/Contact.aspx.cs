@@ -43,7 +43,7 @@ namespace dalsator.co.uk_2018_2
 
                 mySmtpClient.Port = 25;
 
-                System.Net.NetworkCredential networkCredential = new System.Net.NetworkCredential("webmail@briravanengineering.example", "YOUR_SMTP_PASSWORD");
+                System.Net.NetworkCredential networkCredential = new System.Net.NetworkCredential("webmail@briravanengineering.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:webmail@briravanengineering.example"]);
 
                 mySmtpClient.UseDefaultCredentials = false;
 
@@ -59,7 +59,7 @@ namespace dalsator.co.uk_2018_2
                 catch (Exception ex)
                 {
                     btnSend.Text = ("Could not send your message! ");
-                    Response.Write("window.alert('" + ex.Message + "');");
+                    Response.Write("<script>window.alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>");
                 }
             }
         }

@@ -20,9 +20,7 @@ namespace dalsator.co.uk_2018_2
             string companyID = Request.QueryString["companyID"].ToString();
 
             //WRITE SURVEY TO DB
-            string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                     "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                                    "connection timeout=5";
+            string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
             SqlConnection myConnection = new SqlConnection(connectionLine);
             string myQuery;
             SqlCommand myCommand = new SqlCommand();
@@ -65,9 +63,7 @@ namespace dalsator.co.uk_2018_2
             htmlBody += "<td width='450px'><b>Question</b></td>";
             htmlBody += "<td><b>Answer</b></td>";
 
-            string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                     "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                                    "connection timeout=5;MultipleActiveResultSets=True";
+            string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString + ";MultipleActiveResultSets=True";
             SqlConnection myConnection = new SqlConnection(connectionLine);
             SqlCommand myCommand = new SqlCommand();
             SqlCommand myQuestionCommand = new SqlCommand();
@@ -132,6 +128,10 @@ namespace dalsator.co.uk_2018_2
                     {
                         htmlBody = htmlBody + "<tr><td>Error: " + ex.Message + "</td>";
                         htmlBody = htmlBody + "<td>" + myReader["answer"].ToString() + "</td></tr>";
+                        if (myQuestionReader != null)
+                        {
+                            myQuestionReader.Close();
+                        }
                     }
                     
 
@@ -143,7 +143,10 @@ namespace dalsator.co.uk_2018_2
             {
                 htmlBody = htmlBody + "<tr><td>Error: " + ex.Message + "</td>";
                 htmlBody += "<td></td></tr>";  
-                myReader.Close();
+                if (myReader != null)
+                {
+                    myReader.Close();
+                }
             }
 
             htmlBody += "</table><br /><br />";
@@ -157,6 +160,10 @@ namespace dalsator.co.uk_2018_2
             myReader.Read();
             htmlBody += HttpUtility.HtmlEncode(myReader["comment"].ToString());
             htmlBody += "</p>";
+            myReader.Close();
+            myCommand.Dispose();
+            myQuestionCommand.Dispose();
+            myConnection.Close();
 
             MailMessage mailMessage = new MailMessage();
             mailMessage.IsBodyHtml = true;
@@ -174,7 +181,7 @@ namespace dalsator.co.uk_2018_2
 
             smtpClient.Port = 25;
 
-            System.Net.NetworkCredential networkCredential = new System.Net.NetworkCredential("webmail@briravanengineering.example", "YOUR_SMTP_PASSWORD");
+            System.Net.NetworkCredential networkCredential = new System.Net.NetworkCredential("webmail@briravanengineering.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:webmail@briravanengineering.example"]);
 
             smtpClient.UseDefaultCredentials = false;
 

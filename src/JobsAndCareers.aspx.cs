@@ -13,7 +13,7 @@ namespace dalsator.co.uk_2018_2
 {
     public partial class JobsAndCareers : System.Web.UI.Page
     {
-        private static string connectionString = "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; user id=webSiteUser; password=YOUR_DB_PASSWORD; initial catalog='BriravanEngineering'; Trusted_Connection=no;Max Pool Size=2000;";
+        private static string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["BriravanEngineering"].ConnectionString;
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -87,9 +87,7 @@ namespace dalsator.co.uk_2018_2
                 //WRITE SURVEY TO DB
                 foreach (int answer in answers)
                 {
-                    string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                                        "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                                        "connection timeout=5";
+                    string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
                     SqlConnection myConnection = new SqlConnection(connectionLine);
                     SqlCommand myCommand = new SqlCommand();
                     SqlDataReader myReader = null;
@@ -132,6 +130,7 @@ namespace dalsator.co.uk_2018_2
                         btnNext.Text = ex.Message;
                         myConnection.Close();
                         myCommand.Dispose();
+                        return;
                     }
                     counter++;
                 }
@@ -139,9 +138,7 @@ namespace dalsator.co.uk_2018_2
                 
                 //check to see whether this is the last page..
                 int notLastPage = 0;
-                string connectionLine2 = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                              "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                              "connection timeout=5";
+                string connectionLine2 = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
                 SqlConnection myConnection2 = new SqlConnection(connectionLine2);
                 SqlCommand myCommand2 = new SqlCommand();
                 SqlDataReader myReader2 = null;
@@ -162,17 +159,20 @@ namespace dalsator.co.uk_2018_2
                 {
                     notLastPage = -1;
                 }
-                myReader2.Close();
+                if (myReader2 != null)
+                {
+                    myReader2.Close();
+                }
                 myCommand2.Dispose();
                 myConnection2.Close();
                 if (notLastPage == 0)
                 {
                     page++;
-                    Response.Redirect("/RunSurvey.aspx?Survey=" + survey.ToString() + "&Page=" + page.ToString() + "&companyID=" + companyID + "&companyName=" + companyName, true);
+                    Response.Redirect("/RunSurvey.aspx?Survey=" + survey.ToString() + "&Page=" + page.ToString() + "&companyID=" + HttpUtility.UrlEncode(companyID) + "&companyName=" + HttpUtility.UrlEncode(companyName), true);
                 }
                 else if  (notLastPage == 1)
                 {
-                    Response.Redirect("/EndSurvey.aspx?Survey=" + survey.ToString()  + "&companyID=" + companyID + "&companyName=" + companyName, true);
+                    Response.Redirect("/EndSurvey.aspx?Survey=" + survey.ToString()  + "&companyID=" + HttpUtility.UrlEncode(companyID) + "&companyName=" + HttpUtility.UrlEncode(companyName), true);
                 }
                 else
                 {

@@ -26,9 +26,7 @@ public class SurveyControl
     }
     public string writeTitle(int page, int survey)
     {
-        string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                         "connection timeout=5";
+        string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT page_title, percent_complete FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString();
         SqlCommand myCommand = new SqlCommand(myQuery);
@@ -54,9 +52,7 @@ public class SurveyControl
     }
     public string writeHeader(int page, int survey)
     {
-        string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                         "connection timeout=5";
+        string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT page_title, percent_complete FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString();
         SqlCommand myCommand = new SqlCommand(myQuery);
@@ -83,9 +79,7 @@ public class SurveyControl
     }
     public string writeQuestion(int question, int page, int survey)
     {
-        string connectionLine = "user id=webUser; password=YOUR_DB_PASSWORD;" +
-                          "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; Trusted_Connection=no; database=Survey_DB; " +
-                         "connection timeout=5";
+        string connectionLine = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
         SqlConnection myConnection = new SqlConnection(connectionLine);
         string myQuery = "SELECT * FROM tblQuestions WHERE survey = " + survey.ToString() + " AND page = " + page.ToString() + " AND question_no = " + question.ToString();
         SqlCommand myCommand = new SqlCommand(myQuery);
@@ -106,7 +100,7 @@ public class SurveyControl
         {
             myConnection.Close();
             myCommand.Dispose();
-            return "Error! Please start again! " + ex.Message +"SQL string: " + myCommand.CommandText;
+            return "Error! Please start again!";
         }
     }
 }

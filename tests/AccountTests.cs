@@ -107,9 +107,13 @@ public class AccountTests
     public async Task DocumentDownloadsAsNamedPdfOnlyWithASession(string user, string type, int id, string file)
     {
         string path = $"/customers/DocumentDownload.aspx?DT={type}&DID={id}";
+        var start = DateTime.Now.AddSeconds(-1);
         var b = await (await LogIn(user, user + "-pass")).Open(path);
         Assert.Equal(file, b.Response.Content.Headers.ContentDisposition?.FileName);
         Assert.StartsWith("%PDF", b.Html);
+        // the temporary copy in src/Web.config's DocumentTempFolder is gone once the download is sent
+        var pdf = await b.Response.Content.ReadAsByteArrayAsync();
+        Assert.DoesNotContain(new DirectoryInfo("/tmp/").GetFiles("*.pdf"), f => f.LastWriteTime >= start && File.ReadAllBytes(f.FullName).SequenceEqual(pdf));
         Assert.Equal("/Account.aspx", (await new Browser().Open(path)).Address.AbsolutePath);
     }
 }

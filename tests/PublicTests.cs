@@ -104,6 +104,26 @@ public class PublicTests
         Assert.Contains("Good work " + id, mail.HtmlBody);
     }
 
+    [Fact]
+    public async Task SurveyKeepsTheCompanyNameAndShowsNoInternals()
+    {
+        var b = await new Browser().Open("/StartSurvey.aspx");
+        await b.Click("btnNext");
+        Assert.Equal(System.Net.HttpStatusCode.OK, b.Response.StatusCode);
+        Assert.Contains("No Survey Selected!", b.Html);
+
+        string id = Guid.NewGuid().ToString("N");
+        await b.Open("/StartSurvey.aspx?Survey=1&companyID=" + id + "&companyName=" + Uri.EscapeDataString("Smith & Sons #1"));
+        await b.Click("btnNext");
+        await b.Click("btnNext", ("Q1", "Q1R4"), ("Q2", "Q2R3"), ("Q3", "Q3R2"));
+        var names = Data.Query(Data.SqlDatabase("Survey_DB"), "SELECT DISTINCT company_name FROM tblAnswers WHERE company_id = $id", ("$id", id));
+        Assert.Equal("Smith & Sons #1", Assert.Single(names)[0]);
+
+        await b.Open("/RunSurvey.aspx?Survey=1&Page=9&companyID=" + id + "&companyName=x");
+        Assert.Contains("Error! Please start again!", b.Html);
+        Assert.DoesNotContain("SELECT", b.Html);
+    }
+
     const string WorkCentres = "/Apps/NonProductiveInputAddNotes.aspx?button=1001&pid=7";
 
     [Fact]

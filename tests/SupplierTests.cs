@@ -25,6 +25,9 @@ public class SupplierTests
         var b = await LogIn();
         Assert.Equal("/suppliers/SupplierPortal.aspx", b.Address.AbsolutePath);
         Assert.Equal("Logged In As: Steel Supplies Ltd", b.Text("lblName"));
+        var other = new Browser();
+        other.Cookies.Add(new System.Net.Cookie("UserSettings", "Theme=Dark", "/", new Uri(Browser.SiteUrl).Host));
+        Assert.Equal(System.Net.HttpStatusCode.OK, (await other.Open("/suppliers/SupplierPortal.aspx")).Response.StatusCode);
         await b.Open("/suppliers/PurchaseOrders.aspx");
         var links = b.Page.QuerySelectorAll("a[href*='DT=PO']").Select(a => a.GetAttribute("href")).ToList();
         Assert.Equal(new[] { "301", "302", "303", "304", "305" }, links.Select(l => l.Split("DID=")[1]).Order());
@@ -45,6 +48,8 @@ public class SupplierTests
         Assert.Null(b.Control("submit"));
 
         await b.Open("/suppliers/PurchaseOrderDetailsDirect.aspx?POID=301&CID=3");
+        Assert.Equal("Goods In, Unit 1, Example Park", b.Text("lblDeliverTo"));
+        Assert.Equal("Accounts Payable, Example House", b.Text("lblInvoiceTo"));
         Assert.DoesNotContain("C of", Headers(b));
         Assert.Equal("3.20", C(b, "txtPrice", 0).GetAttribute("value"));
         await b.Click("submit");
@@ -62,7 +67,8 @@ public class SupplierTests
         await b.Click("cancel");
         Assert.Equal("/suppliers/CorrectPurchaseOrderDetailsDirect.aspx", b.Address.AbsolutePath);
         Assert.Equal("15/01/2027", C(b, "txtDateRequired", 1).GetAttribute("value"));
-        await b.Click("submit", (N(b, "cbCanSupply", 0), "on"), (N(b, "txtNotes", 0), "Out of stock"),
+        Assert.True(C(b, "cbCanSupply", 1).HasAttribute("checked"));
+        await b.Click("submit", (N(b, "cbCanSupply", 0), "off"), (N(b, "txtNotes", 0), "Out of stock"),
             (N(b, "txtDateRequired", 1), "20/02/2027"), (N(b, "txtNotes", 1), "Mill delay"),
             (N(b, "txtPrice", 2), "8.00"), (N(b, "txtNotes", 2), "Price rise"));
         Assert.Equal("/suppliers/SubmissionDone.aspx", b.Address.AbsolutePath);

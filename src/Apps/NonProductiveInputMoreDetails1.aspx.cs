@@ -11,7 +11,7 @@ namespace dalsator.co.uk_2018_2.Apps
     public class NonProductiveInputMoreDetails1 : System.Web.UI.Page
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
-        private static string connectionString = "server=" + System.Configuration.ConfigurationManager.AppSettings["SqlServer"] + "; user id=DHCV10; password=YOUR_PASSWORD; initial catalog='BriravanEngineering'; Trusted_Connection=no;Max Pool Size=2000;";
+        private static string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["BriravanEngineeringShopFloor"].ConnectionString;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -77,6 +77,7 @@ namespace dalsator.co.uk_2018_2.Apps
             else
             {
                 Response.Write("<script>alert('Error!');</script>");
+                Response.End();
             }
         }
         private String fillDataTable(DataTable dt, String SQL, params SqlParameter[] parameters)

@@ -8,7 +8,7 @@ namespace dalsator.co.uk_2018_2.customers
         protected static string filePathRoot = System.Configuration.ConfigurationManager.AppSettings["DocumentTempFolder"];
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
             {
                 uk.co.briravanengineering.api.BasicHttpsBinding_IService1 s = new uk.co.briravanengineering.api.BasicHttpsBinding_IService1();
                 using (s)
@@ -62,14 +62,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "Quote-" + Quote_ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
         protected void getSalesOrder(int SO_ID)
@@ -83,14 +84,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "SOLRIVIO_SO-" + SO_ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
         protected void getSalesInvoice(int SI_ID)
@@ -104,14 +106,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "SI-" + SI_ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
         protected void getConcession(int CC_ID)
@@ -125,14 +128,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "Concession-" + CC_ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
         protected void getPurchaseOrder(int ID)
@@ -146,14 +150,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "PO-" + ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
         protected void getPurchaseEnquiry(int ID)
@@ -167,14 +172,15 @@ namespace dalsator.co.uk_2018_2.customers
                 System.IO.File.WriteAllBytes(filePath, bytes);
                 Response.Clear();
                 string fileToDownLoad = "PE-" + ID.ToString() + ".pdf";
-                Response.ContentType = "text/plain";
+                Response.ContentType = "application/pdf";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + fileToDownLoad);
                 Response.TransmitFile(filePath);
-                Response.End();
+                Response.Flush();
                 if (System.IO.File.Exists(filePath))
                 {
                     System.IO.File.Delete(filePath);
                 }
+                Response.End();
             }
         }
     }

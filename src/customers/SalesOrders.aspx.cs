@@ -8,7 +8,7 @@ namespace dalsator.co.uk_2018_2.customers
         protected System.Web.UI.WebControls.GridView GridView1;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
             {
                 uk.co.briravanengineering.api.BasicHttpsBinding_IService1 s = new uk.co.briravanengineering.api.BasicHttpsBinding_IService1();
                 using (s)

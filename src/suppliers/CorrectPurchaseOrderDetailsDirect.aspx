@@ -8,7 +8,7 @@
     <p>Transport Out: <asp:Label ID="lblTransportOut" runat="server"></asp:Label></p>
     <p>Contact: <asp:Label ID="lblContact" runat="server"></asp:Label></p>
     <p>Currency: <asp:Label ID="lblCurrency" runat="server"></asp:Label></p>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="PO_Line_ID">
         <Columns>
             <asp:BoundField DataField="PO_Line_ID" HeaderText="Line" />
             <asp:BoundField DataField="Item_No" HeaderText="Item No" />
@@ -18,8 +18,8 @@
             <asp:CheckBoxField DataField="C_of_C_Required" HeaderText="C of C Required" Visible="false" />
             <asp:CheckBoxField DataField="COSHH_Data_Sheets_Required" HeaderText="COSHH Data Sheets Required" Visible="false" />
             <asp:CheckBoxField DataField="Testing_Required" HeaderText="Testing Required" Visible="false" />
-            <asp:TemplateField HeaderText="Can't Supply">
-                <ItemTemplate><asp:CheckBox ID="cbCanSupply" runat="server" Checked='<%# !Convert.ToBoolean(Eval("Can_Supply")) %>' /></ItemTemplate>
+            <asp:TemplateField HeaderText="Can Supply">
+                <ItemTemplate><asp:CheckBox ID="cbCanSupply" runat="server" Checked='<%# Convert.ToBoolean(Eval("Can_Supply")) %>' /></ItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Date Required">
                 <ItemTemplate><asp:TextBox ID="txtDateRequired" runat="server" Text='<%# Eval("Date_Required", "{0:d}") %>'></asp:TextBox></ItemTemplate>

@@ -34,7 +34,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     lblDate.Text = POHead.PO_Date.ToShortDateString();
                     lblDeliverTo.Text = POHead.Deliver_To.Replace(Environment.NewLine, "<br />");
-                    lblInvoiceTo.Text = POHead.Deliver_To.Replace(Environment.NewLine, "<br />");
+                    lblInvoiceTo.Text = POHead.Invoice_To.Replace(Environment.NewLine, "<br />");
                     lblTransportIn.Text = POHead.Transport_In;
                     lblTransportOut.Text = POHead.Transport_Out;
                     lblContact.Text = POHead.Our_Contact;
@@ -103,13 +103,13 @@ namespace dalsator.co.uk_2018_2.suppliers
                     string lineNotes = "";
                     bool canSupply = false;
 
-                    int.TryParse(gvr.Cells[0].Text, out poliid);
+                    int.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out poliid);
 
                     bool.TryParse(((CheckBox)gvr.FindControl("cbCanSupply")).Checked.ToString(), out canSupply);
 
                     bool acknowledge = true;
 
-                    if (canSupply)
+                    if (!canSupply)
                     {
                         lineNotes = "Can't Supply - " + ((TextBox)gvr.FindControl("txtNotes")).Text;
                         notes += "<span style='font-size:14px; font-family:Arial;'>Item No: " + HttpUtility.HtmlEncode(dt.Rows[gvr.RowIndex]["Item_No"].ToString()) + ", Delivery Date: " + Convert.ToDateTime(dt.Rows[gvr.RowIndex]["Date_Required"].ToString()).ToShortDateString() + ", Qty: " + HttpUtility.HtmlEncode(dt.Rows[gvr.RowIndex]["Qty"].ToString()) + ", Reason Cant Supply:</span><span style='font-size:14px; font-family:Arial; color:red; font-weight:600'> " + HttpUtility.HtmlEncode(((TextBox)gvr.FindControl("txtNotes")).Text) + Environment.NewLine + "</span>";
@@ -139,7 +139,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                         }
                         notes += "<br /><span style='font-size:14px; font-family:Arial;'>Reasons &amp; Notes: " + HttpUtility.HtmlEncode(((TextBox)gvr.FindControl("txtNotes")).Text) + "</span><br /><br />";
                     }
-                    Success = ws.savePurchaseOrderLineItemNoSID(poliid, acknowledge, lineNotes.Replace("'", "''"));
+                    Success = ws.savePurchaseOrderLineItemNoSID(poliid, acknowledge, lineNotes.Replace("'", "''")) && (Success || gvr.RowIndex == 0);
 
 
                 }
@@ -164,7 +164,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"]; //Or your SMTP Server Address
                     smtp.Port = 25;
-                    NetworkCredential SMTPUserInfo = new NetworkCredential("website@supplier-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
+                    NetworkCredential SMTPUserInfo = new NetworkCredential("website@supplier-portal.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:website@supplier-portal.example"]);
                     smtp.UseDefaultCredentials = false;
                     smtp.Credentials = SMTPUserInfo;
 

@@ -2,7 +2,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h2>Invoice Purchase Order Details</h2>
     <asp:Label ID="lblError" runat="server" Visible="false"></asp:Label>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnDataBound="GridView1_DataBound" OnRowDataBound="GridView1_RowDataBound">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="PO_Line_ID" OnDataBound="GridView1_DataBound" OnRowDataBound="GridView1_RowDataBound">
         <Columns>
             <asp:BoundField DataField="PO_Line_ID" HeaderText="Line" />
             <asp:BoundField DataField="PO_ID" HeaderText="Purchase Order" />

@@ -14,7 +14,7 @@ namespace dalsator.co.uk_2018_2.suppliers
             if (!IsPostBack)
             {
                 //first we check to see if the usersetings cookie is present
-                if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)//if active redirect to new PO page
+                if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)//if active redirect to new PO page
                 {
                     uk.co.briravanengineering.api.BasicHttpsBinding_IService1 ws = new uk.co.briravanengineering.api.BasicHttpsBinding_IService1();
 
@@ -96,7 +96,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                 if (tick)
                 {
-                    int.TryParse(gvr.Cells[0].Text, out poid);
+                    int.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out poid);
                     double.TryParse(((TextBox)gvr.FindControl("txtTotal")).Text.ToString(), out thiscalc);
 
                     validvalues += thiscalc;

@@ -1,7 +1,7 @@
 <%@ Page Title="Purchase Enquiry" Language="C#" MasterPageFile="~/Site1.Master" AutoEventWireup="true" CodeBehind="PurchaseEnquiryReturnDetails.aspx.cs" Inherits="dalsator.co.uk_2018_2.suppliers.PurchaseEnquiryReturnDetails" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h2>Purchase Enquiry</h2>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="PE_Line_ID">
         <Columns>
             <asp:BoundField DataField="PE_Line_ID" HeaderText="Line" />
             <asp:BoundField DataField="Item_No" HeaderText="Item No" />

@@ -19,7 +19,7 @@ namespace dalsator.co.uk_2018_2.suppliers
         {
             if (!IsPostBack)
             {
-                if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+                if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
                 {
                     BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
                     using (ws)
@@ -163,7 +163,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     int leadtimedays = 0;
                     String notes = ((TextBox)row.FindControl("txtNotes")).Text.ToString().Trim();
 
-                    Int32.TryParse(row.Cells[0].Text, out liid);
+                    Int32.TryParse(GridView1.DataKeys[row.RowIndex].Value.ToString(), out liid);
                     Double.TryParse(row.Cells[7].Text, out pur);
                     Double.TryParse(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text.ToString().Trim(), out setbatchcost);
                     Double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.ToString().Trim(), out price);
@@ -180,7 +180,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                         }
                     }
 
-                    saved = ws.savePurchaseEnquiryLineItem(sid, peid, liid, pur, setbatchcost, price, carriage, other, dtq, finished, notes, leadtimedays);
+                    saved = ws.savePurchaseEnquiryLineItem(sid, peid, liid, pur, setbatchcost, price, carriage, other, dtq, finished, notes, leadtimedays) && (saved || row.RowIndex == 0);
                 }
                 string companyname = ws.getCompanyName(sid);
                 string email = ws.getPurchaseEnquiryInternalContactEmail(peid);
@@ -214,7 +214,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     SmtpClient smtp = new SmtpClient();
                     smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
                     smtp.Port = 25;
-                    NetworkCredential AuthenticationInfo = new NetworkCredential("website@portal.example", "<SMTP_PASSWORD>");
+                    NetworkCredential AuthenticationInfo = new NetworkCredential("website@portal.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:website@portal.example"]);
                     smtp.UseDefaultCredentials = false;
                     smtp.Credentials = AuthenticationInfo;
                     try
@@ -237,19 +237,19 @@ namespace dalsator.co.uk_2018_2.suppliers
             Button linkBtn = (Button)sender;
             GridViewRow currentrow = (GridViewRow)linkBtn.NamingContainer;
             int plid = 0;
-            Int32.TryParse(currentrow.Cells[0].Text, out plid);
+            Int32.TryParse(GridView1.DataKeys[currentrow.RowIndex].Value.ToString(), out plid);
             // Get current values
             Double carr = 0;
             Double other = 0;
 
             if (((TextBox)currentrow.FindControl("txtCarriage")).Text.Trim() != "")
             {
-                carr = Convert.ToDouble(((TextBox)currentrow.FindControl("txtCarriage")).Text);
+                Double.TryParse(((TextBox)currentrow.FindControl("txtCarriage")).Text, out carr);
             }
 
             if (((TextBox)currentrow.FindControl("txtOther")).Text.Trim() != "")
             {
-                other = Convert.ToDouble(((TextBox)currentrow.FindControl("txtOther")).Text);
+                Double.TryParse(((TextBox)currentrow.FindControl("txtOther")).Text, out other);
             }
 
             ((TextBox)currentrow.FindControl("txtCarriage")).Text = carr.ToString("N2");
@@ -260,7 +260,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                 if (row != currentrow && row.RowIndex > currentrow.RowIndex)
                 {
                     int pl = 0;
-                    Int32.TryParse(row.Cells[0].Text, out pl);
+                    Int32.TryParse(GridView1.DataKeys[row.RowIndex].Value.ToString(), out pl);
                     if (pl == plid)
                     {
 

@@ -3,7 +3,7 @@
     <h2>Purchase Enquiry</h2>
     <asp:Button ID="Button1" runat="server" Text="Save" OnClick="submit_Click" />
     <asp:Button ID="Button2" runat="server" Text="Submit All" OnClick="submit_Click" />
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="PE_Line_ID">
         <Columns>
             <asp:BoundField DataField="PE_Line_ID" HeaderText="Line" />
             <asp:BoundField DataField="Item_No" HeaderText="Item No" />

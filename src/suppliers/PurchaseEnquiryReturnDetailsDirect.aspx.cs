@@ -145,7 +145,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     bool isFinished = false;
 
                     string notes = ((TextBox)gvr.FindControl("txtNotes")).Text.ToString().Trim();
-                    Int32.TryParse(gvr.Cells[0].Text, out PELineID);
+                    Int32.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out PELineID);
                     Double.TryParse(gvr.Cells[7].Text, out estCost);
                     Double.TryParse(((TextBox)gvr.FindControl("txtSet_Batch_Cost")).Text.ToString().Trim(), out unitCost);
                     Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.ToString().Trim(), out currUnitCost);
@@ -162,7 +162,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                             isFinished = true;
                         }
                     }
-                    isSaved = serv.savePurchaseEnquiryLineItemNoSID(CID, PEID, PELineID, estCost, unitCost, currUnitCost, carriage, other, DTQ, isFinished, notes, LeadTime);
+                    isSaved = serv.savePurchaseEnquiryLineItemNoSID(CID, PEID, PELineID, estCost, unitCost, currUnitCost, carriage, other, DTQ, isFinished, notes, LeadTime) && (isSaved || gvr.RowIndex == 0);
                 }
                 string spCompName = serv.getCompanyNameNoSID(CID);
                 string email = serv.getPurchaseEnquiryInternalContactEmail(PEID);
@@ -199,7 +199,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
                     smtp.Port = 25;
-                    NetworkCredential networkCredential = new NetworkCredential("website@portal-mail.example", "SMTP_PASSWORD");
+                    NetworkCredential networkCredential = new NetworkCredential("website@portal-mail.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:website@portal-mail.example"]);
                     smtp.UseDefaultCredentials = false;
                     smtp.Credentials = networkCredential;
                     try
@@ -226,15 +226,15 @@ namespace dalsator.co.uk_2018_2.suppliers
             Button btn = (Button)sender;
             GridViewRow gvr = (GridViewRow)btn.NamingContainer;
             int PELineID = 0;
-            Int32.TryParse(gvr.Cells[0].Text, out PELineID);
+            Int32.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out PELineID);
             double carriage = 0.00, other = 0.00;
             if (((TextBox)gvr.FindControl("txtCarriage")).Text.Trim() != "")
             {
-                carriage = Convert.ToDouble(((TextBox)gvr.FindControl("txtCarriage")).Text);
+                Double.TryParse(((TextBox)gvr.FindControl("txtCarriage")).Text, out carriage);
             }
             if (((TextBox)gvr.FindControl("txtOther")).Text.Trim() != "")
             {
-                other = Convert.ToDouble(((TextBox)gvr.FindControl("txtOther")).Text);
+                Double.TryParse(((TextBox)gvr.FindControl("txtOther")).Text, out other);
             }
             ((TextBox)gvr.FindControl("txtCarriage")).Text = carriage.ToString("N2");
             ((TextBox)gvr.FindControl("txtOther")).Text = other.ToString("N2");
@@ -243,7 +243,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                 if (gv != gvr && (gv.RowIndex > gvr.RowIndex))
                 {
                     int PELineID_next = 0;
-                    Int32.TryParse(gv.Cells[0].Text, out PELineID_next);
+                    Int32.TryParse(GridView1.DataKeys[gv.RowIndex].Value.ToString(), out PELineID_next);
                     if (PELineID_next == PELineID)
                     {
                         ((TextBox)gv.FindControl("txtNotes")).Text = ((TextBox)gvr.FindControl("txtNotes")).Text.Trim();

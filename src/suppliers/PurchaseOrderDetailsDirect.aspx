@@ -8,7 +8,7 @@
     <p>Transport Out: <asp:Label ID="lblTransportOut" runat="server"></asp:Label></p>
     <p>Contact: <asp:Label ID="lblContact" runat="server"></asp:Label></p>
     <p>Currency: <asp:Label ID="lblCurrency" runat="server"></asp:Label></p>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataKeyNames="PO_Line_ID">
         <Columns>
             <asp:BoundField DataField="PO_Line_ID" HeaderText="Line" />
             <asp:BoundField DataField="Item_No" HeaderText="Item No" />

@@ -34,7 +34,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     lblDate.Text = POHead.PO_Date.ToShortDateString();
                     lblDeliverTo.Text = POHead.Deliver_To.Replace(Environment.NewLine, "<br />");
-                    lblInvoiceTo.Text =  POHead.Deliver_To.Replace(Environment.NewLine, "<br />");
+                    lblInvoiceTo.Text = POHead.Invoice_To.Replace(Environment.NewLine, "<br />");
                     lblNotes.Text = POHead.External_Notes.Replace(Environment.NewLine, "<br />");
                     lblTransportIn.Text = POHead.Transport_In;
                     lblTransportOut.Text = POHead.Transport_Out;
@@ -104,9 +104,9 @@ namespace dalsator.co.uk_2018_2.suppliers
                 {
                     int poliid = 0;
 
-                    int.TryParse(gvr.Cells[0].Text, out poliid);
+                    int.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out poliid);
 
-                    Success = ws.savePurchaseOrderLineItemNoSID(poliid, true, "No Issues Reported.");
+                    Success = ws.savePurchaseOrderLineItemNoSID(poliid, true, "No Issues Reported.") && (Success || gvr.RowIndex == 0);
                 }
 
                 ws.savePurchaseOrderHeaderNoSID(CID, POID);
@@ -132,7 +132,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     smtp.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"]; //Or your SMTP Server Address
                     smtp.Port = 25;
-                    NetworkCredential SMTPUserInfo = new NetworkCredential("website@supplier-portal.example", "SMTP_PASSWORD_PLACEHOLDER");
+                    NetworkCredential SMTPUserInfo = new NetworkCredential("website@supplier-portal.example", System.Configuration.ConfigurationManager.AppSettings["SmtpPassword:website@supplier-portal.example"]);
                     smtp.UseDefaultCredentials = false;
                     smtp.Credentials = SMTPUserInfo;
                     
@@ -146,6 +146,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     {
                         lblError.Text = ex.Message;
                         lblError.Visible = true;
+                        return;
                     }
                 }
                 else//error

@@ -11,7 +11,7 @@ namespace dalsator.co.uk_2018_2.suppliers
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
+            if (Request.Cookies["UserSettings"] != null && Request.Cookies["UserSettings"]["SessionID"] != null && Request.Cookies["UserSettings"]["SessionID"].ToString().Length > 0)
             {
                 BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
                 using (ws)

@@ -8,7 +8,7 @@ CREATE TABLE SalesInvoices (SI_ID INTEGER PRIMARY KEY, Company_ID INTEGER, Invoi
 CREATE TABLE ProductionOrders (PRO_ID INTEGER PRIMARY KEY, Company_ID INTEGER, Part_No TEXT, Description TEXT, Qty INTEGER, Due_Date TEXT, Status TEXT);
 CREATE TABLE Concessions (CC_ID INTEGER PRIMARY KEY, Company_ID INTEGER, Concession_Date TEXT, Part_No TEXT, Description TEXT);
 CREATE TABLE PurchaseOrders (PO_ID INTEGER PRIMARY KEY, Company_ID INTEGER, PO_Date TEXT, Deliver_To TEXT, External_Notes TEXT,
-  Transport_In TEXT, Transport_Out TEXT, Our_Contact TEXT, Currency TEXT, Acknowledged INTEGER, To_Invoice INTEGER, Buyer_Email TEXT);
+  Transport_In TEXT, Transport_Out TEXT, Our_Contact TEXT, Currency TEXT, Acknowledged INTEGER, To_Invoice INTEGER, Buyer_Email TEXT, Invoice_To TEXT);
 CREATE TABLE PurchaseOrderLines (PO_Line_ID INTEGER PRIMARY KEY, PO_ID INTEGER, Item_No TEXT, Description TEXT, Qty DOUBLE, Date_Required TEXT,
   Unit_Price DOUBLE, Total DOUBLE, C_of_A_Required INTEGER, C_of_C_Required INTEGER, COSHH_Data_Sheets_Required INTEGER, Testing_Required INTEGER,
   Can_Supply INTEGER, Acknowledged INTEGER, Notes TEXT);
@@ -30,12 +30,12 @@ INSERT INTO ProductionOrders VALUES (131, 1, 'AW-100-B', 'Mounting bracket', 50,
 INSERT INTO Concessions VALUES (141, 1, '2026-11-12', 'AW-100-B', 'Surface finish outside drawing limits, accepted as is');
 
 INSERT INTO PurchaseOrders VALUES
-  (301, 3, '2026-11-02', 'Goods In, Unit 1, Example Park', 'Quote the PO number on all paperwork.', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example'),
-  (302, 3, '2026-11-05', 'Goods In, Unit 1, Example Park', 'Certificates to travel with the goods.', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example'),
-  (303, 3, '2026-10-12', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example'),
-  (304, 3, '2026-11-18', 'Goods In, Unit 1, Example Park', '', 'Collected by us', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example'),
-  (305, 3, '2026-10-20', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example'),
-  (401, 4, '2026-10-25', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'Supplier collects', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example');
+  (301, 3, '2026-11-02', 'Goods In, Unit 1, Example Park', 'Quote the PO number on all paperwork.', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example', 'Accounts Payable, Example House'),
+  (302, 3, '2026-11-05', 'Goods In, Unit 1, Example Park', 'Certificates to travel with the goods.', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example', 'Accounts Payable, Example House'),
+  (303, 3, '2026-10-12', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example', 'Accounts Payable, Example House'),
+  (304, 3, '2026-11-18', 'Goods In, Unit 1, Example Park', '', 'Collected by us', 'None', 'J. Smith', 'GBP', 0, 0, 'buyer@briravanengineering.example', 'Accounts Payable, Example House'),
+  (305, 3, '2026-10-20', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'None', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example', 'Accounts Payable, Example House'),
+  (401, 4, '2026-10-25', 'Goods In, Unit 1, Example Park', '', 'Supplier delivers', 'Supplier collects', 'J. Smith', 'GBP', 1, 1, 'buyer@briravanengineering.example', 'Accounts Payable, Example House');
 INSERT INTO PurchaseOrderLines VALUES
   (3011, 301, 'RM-1001', 'Steel bar 25mm EN8', 20, '2026-12-30', 3.20, 64.00, 0, 0, 0, 0, 1, 0, ''),
   (3012, 301, 'RM-1002', 'Steel plate 10mm S275', 5, '2026-12-30', 18.00, 90.00, 0, 0, 0, 0, 1, 0, ''),

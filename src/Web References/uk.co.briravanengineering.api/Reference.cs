@@ -159,6 +159,7 @@ namespace dalsator.co.uk_2018_2.uk.co.briravanengineering.api {
     public partial class PurchaseHeader {
         public DateTime PO_Date { get; set; }
         public string Deliver_To { get; set; }
+        public string Invoice_To { get; set; }
         public string External_Notes { get; set; }
         public string Transport_In { get; set; }
         public string Transport_Out { get; set; }

@@ -13,6 +13,7 @@ public class PurchaseHeader
 {
     public DateTime PO_Date { get; set; }
     public string Deliver_To { get; set; }
+    public string Invoice_To { get; set; }
     public string External_Notes { get; set; }
     public string Transport_In { get; set; }
     public string Transport_Out { get; set; }
@@ -231,13 +232,13 @@ public class Service1 : WebService
     [WebMethod]
     public PurchaseHeader getPurchaseOrderHeaderNoSID(int CID, int POID)
     {
-        DataTable dt = Table("PurchaseHeader", "PO_Date DateTime, Deliver_To string, External_Notes string, Transport_In string, Transport_Out string, Our_Contact string, Currency string, Acknowledged bool",
-            "SELECT PO_Date, Deliver_To, External_Notes, Transport_In, Transport_Out, Our_Contact, Currency, Acknowledged FROM PurchaseOrders WHERE Company_ID = @p0 AND PO_ID = @p1", CID, POID);
+        DataTable dt = Table("PurchaseHeader", "PO_Date DateTime, Deliver_To string, External_Notes string, Transport_In string, Transport_Out string, Our_Contact string, Currency string, Acknowledged bool, Invoice_To string",
+            "SELECT PO_Date, Deliver_To, External_Notes, Transport_In, Transport_Out, Our_Contact, Currency, Acknowledged, Invoice_To FROM PurchaseOrders WHERE Company_ID = @p0 AND PO_ID = @p1", CID, POID);
         if (dt.Rows.Count == 0)
-            return new PurchaseHeader { Deliver_To = "", External_Notes = "", Transport_In = "", Transport_Out = "", Our_Contact = "", Currency = "" };
+            return new PurchaseHeader { Deliver_To = "", Invoice_To = "", External_Notes = "", Transport_In = "", Transport_Out = "", Our_Contact = "", Currency = "" };
         DataRow r = dt.Rows[0];
         return new PurchaseHeader { PO_Date = (DateTime)r[0], Deliver_To = (string)r[1], External_Notes = (string)r[2], Transport_In = (string)r[3],
-            Transport_Out = (string)r[4], Our_Contact = (string)r[5], Currency = (string)r[6], Acknowledged = (bool)r[7] };
+            Transport_Out = (string)r[4], Our_Contact = (string)r[5], Currency = (string)r[6], Acknowledged = (bool)r[7], Invoice_To = (string)r[8] };
     }
 
     [WebMethod]
