@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Site.Tests;
 
-// Jobs 5-13: log in, change password, log off and the customer portal's pages.
+// Log in, change password, log off and the customer portal's pages.
 public class AccountTests
 {
     static async Task<Browser> LogIn(string user, string password, string type = "rbCustomer")

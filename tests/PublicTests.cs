@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Site.Tests;
 
-// Jobs 1-4, 21 and 22: the public pages, the survey and the shop-floor booking.
+// The public pages, the survey and the shop-floor booking.
 public class PublicTests
 {
     static string Headings(Browser b) => string.Join("|", b.Page.QuerySelectorAll("h2").Select(h => h.TextContent.Trim()));
