@@ -43,7 +43,7 @@ public class SurveyControl
             myConnection.Close();
             myCommand.Dispose();
             return "<h1 style='text-align:center'>"+page_title+"</h1><br /><h2 style='text-align:center; font-size:10px;'>("+percent_complete+"% complete)</h2>";
-        } catch (Exception ex)
+        } catch (Exception)
         {
             myConnection.Close();
             myCommand.Dispose();
@@ -70,7 +70,7 @@ public class SurveyControl
             myCommand.Dispose();
             return page_title;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             myConnection.Close();
             myCommand.Dispose();
@@ -96,7 +96,7 @@ public class SurveyControl
             myCommand.Dispose();
             return (question.ToString() + ". " + question_text);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             myConnection.Close();
             myCommand.Dispose();

@@ -58,7 +58,6 @@ namespace dalsator.co.uk_2018_2.suppliers
 
         protected void btnNext_Click(object sender, EventArgs e)
         {
-            Boolean auto = false;
             String sid = Request.Cookies["UserSettings"]["SessionID"].ToString();
             
             String pos = "";
