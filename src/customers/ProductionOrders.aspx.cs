@@ -18,8 +18,7 @@ namespace dalsator.co.uk_2018_2.customers
                 BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
                 using (ws)
                 {
-                    bool check = ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString());
-                    if (check == true)
+                    if (ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString()))
                     {
                         loadRecords(Request.Cookies["UserSettings"]["SessionID"].ToString());
                     }

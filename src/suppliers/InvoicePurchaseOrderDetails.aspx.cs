@@ -20,8 +20,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     using (ws)
                     {
-                        bool sessiontest = ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString());
-                        if (sessiontest)
+                        if (ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString()))
                         {
                             //now we actually laod the values
                             loadRecords(Request.Cookies["UserSettings"]["SessionID"].ToString());

@@ -24,8 +24,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     BasicHttpsBinding_IService1 ws = new BasicHttpsBinding_IService1();
                     using (ws)
                     {
-                        Boolean check = ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString());
-                        if (check == true)
+                        if (ws.checkSessionState(Request.Cookies["UserSettings"]["SessionID"].ToString()))
                         {
                             loadRecords(Request.Cookies["UserSettings"]["SessionID"].ToString());
                         }
