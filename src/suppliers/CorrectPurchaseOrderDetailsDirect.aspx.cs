@@ -105,7 +105,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     int.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out poliid);
 
-                    bool.TryParse(((CheckBox)gvr.FindControl("cbCanSupply")).Checked.ToString(), out canSupply);
+                    canSupply = ((CheckBox)gvr.FindControl("cbCanSupply")).Checked;
 
                     bool acknowledge = true;
 

@@ -91,7 +91,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                 int poid = 0;
                 bool tick = false;
                 double thiscalc = 0;
-                bool.TryParse(((CheckBox)gvr.FindControl("cbSelected")).Checked.ToString(), out tick);
+                tick = ((CheckBox)gvr.FindControl("cbSelected")).Checked;
 
                 if (tick)
                 {

@@ -65,9 +65,7 @@ namespace dalsator.co.uk_2018_2.suppliers
             foreach (GridViewRow row in GridView1.Rows) // Loop rows in GridView1
             {
                 int po = 0; // PO ID
-                Boolean select;
-
-                Boolean.TryParse(((CheckBox)row.FindControl("cbSelected")).Checked.ToString(), out select);
+                Boolean select = ((CheckBox)row.FindControl("cbSelected")).Checked;
 
                 if (select)
                 {

@@ -60,11 +60,9 @@ namespace dalsator.co.uk_2018_2.suppliers
                         
                         foreach (GridViewRow row in GridView1.Rows) // Loop rows in GridView1
                         {
-                            Boolean finished = false;
-                            Boolean.TryParse(((CheckBox)row.FindControl("cbFinished")).Checked.ToString(), out finished);
+                            Boolean finished = ((CheckBox)row.FindControl("cbFinished")).Checked;
 
-                            Boolean dtq = false;
-                            Boolean.TryParse(((CheckBox)row.FindControl("cbDTQ")).Checked.ToString(), out dtq);
+                            Boolean dtq = ((CheckBox)row.FindControl("cbDTQ")).Checked;
 
                             if (finished && !dtq)
                             {
@@ -168,9 +166,9 @@ namespace dalsator.co.uk_2018_2.suppliers
                     Double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.ToString().Trim(), out price);
                     Double.TryParse(((TextBox)row.FindControl("txtCarriage")).Text.ToString().Trim(), out carriage);
                     Double.TryParse(((TextBox)row.FindControl("txtOther")).Text.ToString().Trim(), out other);
-                    Boolean.TryParse(((CheckBox)row.FindControl("cbDTQ")).Checked.ToString(), out dtq);
+                    dtq = ((CheckBox)row.FindControl("cbDTQ")).Checked;
                     Int32.TryParse(((TextBox)row.FindControl("txtLeadTimeDays")).Text.ToString(), out leadtimedays);
-                    Boolean.TryParse(((CheckBox)row.FindControl("cbFinished")).Checked.ToString(), out finished);
+                    finished = ((CheckBox)row.FindControl("cbFinished")).Checked;
                     if (sender is Button)
                     {
                         if ((sender as Button).Text.Contains("All"))

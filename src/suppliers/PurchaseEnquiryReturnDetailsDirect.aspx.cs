@@ -59,10 +59,8 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                         foreach (GridViewRow gvr in GridView1.Rows)
                         {
-                            bool isfinished = false;
-                            Boolean.TryParse((((CheckBox)gvr.FindControl("cbFinished")).Checked).ToString(), out isfinished);
-                            bool isdtq = false;
-                            Boolean.TryParse((((CheckBox)gvr.FindControl("cbDTQ")).Checked).ToString(), out isdtq);
+                            bool isfinished = ((CheckBox)gvr.FindControl("cbFinished")).Checked;
+                            bool isdtq = ((CheckBox)gvr.FindControl("cbDTQ")).Checked;
                             if (isfinished && !isdtq)
                             {
                                 ((TextBox)gvr.FindControl("txtSet_Batch_Cost")).BackColor = System.Drawing.Color.Gainsboro;
@@ -151,9 +149,9 @@ namespace dalsator.co.uk_2018_2.suppliers
                     Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.ToString().Trim(), out currUnitCost);
                     Double.TryParse(((TextBox)gvr.FindControl("txtCarriage")).Text.ToString().Trim(), out carriage);
                     Double.TryParse(((TextBox)gvr.FindControl("txtOther")).Text.ToString().Trim(), out other);
-                    Boolean.TryParse(((CheckBox)gvr.FindControl("cbDTQ")).Checked.ToString(), out DTQ);
+                    DTQ = ((CheckBox)gvr.FindControl("cbDTQ")).Checked;
                     Int32.TryParse(((TextBox)gvr.FindControl("txtLeadTimeDays")).Text.ToString(), out LeadTime);
-                    Boolean.TryParse(((CheckBox)gvr.FindControl("cbFinished")).Checked.ToString(), out isFinished);
+                    isFinished = ((CheckBox)gvr.FindControl("cbFinished")).Checked;
                     if (sender is Button)
                     {
                         Button btn = (Button)sender;
