@@ -96,7 +96,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                 if (tick)
                 {
                     int.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out poid);
-                    double.TryParse(((TextBox)gvr.FindControl("txtTotal")).Text.ToString(), out thiscalc);
+                    double.TryParse(((TextBox)gvr.FindControl("txtTotal")).Text, out thiscalc);
 
                     validvalues += thiscalc;
                     validPOS += poid + ",";
@@ -129,8 +129,8 @@ namespace dalsator.co.uk_2018_2.suppliers
                 double calc = 0;
                 double price = 0;
 
-                double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.ToString(), out price);
-                double.TryParse(((TextBox)row.FindControl("txtTotal")).Text.ToString(), out calc);
+                double.TryParse(((TextBox)row.FindControl("txtPrice")).Text, out price);
+                double.TryParse(((TextBox)row.FindControl("txtTotal")).Text, out calc);
 
                 ((TextBox)row.FindControl("txtTotal")).Text = calc.ToString("N2");
                 ((TextBox)row.FindControl("txtPrice")).Text = price.ToString("N2");

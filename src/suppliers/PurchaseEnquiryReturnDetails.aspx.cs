@@ -158,16 +158,16 @@ namespace dalsator.co.uk_2018_2.suppliers
                     Boolean dtq = false;
                     Boolean finished = false;
                     int leadtimedays = 0;
-                    String notes = ((TextBox)row.FindControl("txtNotes")).Text.ToString().Trim();
+                    String notes = ((TextBox)row.FindControl("txtNotes")).Text.Trim();
 
                     Int32.TryParse(GridView1.DataKeys[row.RowIndex].Value.ToString(), out liid);
                     Double.TryParse(row.Cells[7].Text, out pur);
-                    Double.TryParse(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text.ToString().Trim(), out setbatchcost);
-                    Double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.ToString().Trim(), out price);
-                    Double.TryParse(((TextBox)row.FindControl("txtCarriage")).Text.ToString().Trim(), out carriage);
-                    Double.TryParse(((TextBox)row.FindControl("txtOther")).Text.ToString().Trim(), out other);
+                    Double.TryParse(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text.Trim(), out setbatchcost);
+                    Double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.Trim(), out price);
+                    Double.TryParse(((TextBox)row.FindControl("txtCarriage")).Text.Trim(), out carriage);
+                    Double.TryParse(((TextBox)row.FindControl("txtOther")).Text.Trim(), out other);
                     dtq = ((CheckBox)row.FindControl("cbDTQ")).Checked;
-                    Int32.TryParse(((TextBox)row.FindControl("txtLeadTimeDays")).Text.ToString(), out leadtimedays);
+                    Int32.TryParse(((TextBox)row.FindControl("txtLeadTimeDays")).Text, out leadtimedays);
                     finished = ((CheckBox)row.FindControl("cbFinished")).Checked;
                     if (sender is Button)
                     {

@@ -142,15 +142,15 @@ namespace dalsator.co.uk_2018_2.suppliers
                     int LeadTime = 0;
                     bool isFinished = false;
 
-                    string notes = ((TextBox)gvr.FindControl("txtNotes")).Text.ToString().Trim();
+                    string notes = ((TextBox)gvr.FindControl("txtNotes")).Text.Trim();
                     Int32.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out PELineID);
                     Double.TryParse(gvr.Cells[7].Text, out estCost);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtSet_Batch_Cost")).Text.ToString().Trim(), out unitCost);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.ToString().Trim(), out currUnitCost);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtCarriage")).Text.ToString().Trim(), out carriage);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtOther")).Text.ToString().Trim(), out other);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtSet_Batch_Cost")).Text.Trim(), out unitCost);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.Trim(), out currUnitCost);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtCarriage")).Text.Trim(), out carriage);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtOther")).Text.Trim(), out other);
                     DTQ = ((CheckBox)gvr.FindControl("cbDTQ")).Checked;
-                    Int32.TryParse(((TextBox)gvr.FindControl("txtLeadTimeDays")).Text.ToString(), out LeadTime);
+                    Int32.TryParse(((TextBox)gvr.FindControl("txtLeadTimeDays")).Text, out LeadTime);
                     isFinished = ((CheckBox)gvr.FindControl("cbFinished")).Checked;
                     if (sender is Button)
                     {
