@@ -35,8 +35,8 @@ namespace dalsator.co.uk_2018_2
         protected void btnLogin_Click(object sender, EventArgs e)
         {
             uk.co.briravanengineering.api.BasicHttpsBinding_IService1 webService = new uk.co.briravanengineering.api.BasicHttpsBinding_IService1();
-            bool loggedIn = webService.changePassword(username.Text, password.Text, newPassword.Text);
-            if (loggedIn)
+            bool passwordChanged = webService.changePassword(username.Text, password.Text, newPassword.Text);
+            if (passwordChanged)
             {
                 Response.Redirect("/LogOff.aspx");
             }

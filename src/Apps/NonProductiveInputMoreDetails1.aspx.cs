@@ -47,29 +47,29 @@ namespace dalsator.co.uk_2018_2.Apps
                 DataRow dr = dt.Rows[0];
                 String SQL = "UPDATE tblSFDCEntries SET End_Time = '" + date.ToString() + "' WHERE End_Time IS NULL AND (Second_MC = 0 or Second_MC IS NULL) AND Entered_By = @Entered_By";
                 executeNonQuery(SQL, new SqlParameter("@Entered_By", Request.QueryString["pid"].ToString()));
-                var hr1 = executeScalar("SELECT TOP 1 Amount FROM tblPersonnelPayHistory WHERE Personnel_ID = " + pid.ToString() + " AND From_Date < '" + DateTime.Now.Date.ToShortDateString() + "' ORDER BY From_Date DESC");
+                var payRate = executeScalar("SELECT TOP 1 Amount FROM tblPersonnelPayHistory WHERE Personnel_ID = " + pid.ToString() + " AND From_Date < '" + DateTime.Now.Date.ToShortDateString() + "' ORDER BY From_Date DESC");
                 double pHr = 0;
-                if (hr1 != null)
+                if (payRate != null)
                 {
-                    pHr = Convert.ToDouble(hr1);
+                    pHr = Convert.ToDouble(payRate);
                 }
-                var hr2 = executeScalar("SELECT TOP 1 Hourly_Rate FROM tblWorkCentres WHERE WC_Code = @WC_Code", new SqlParameter("@WC_Code", dr["Work_Center_ID"].ToString()));
+                var workCentreRate = executeScalar("SELECT TOP 1 Hourly_Rate FROM tblWorkCentres WHERE WC_Code = @WC_Code", new SqlParameter("@WC_Code", dr["Work_Center_ID"].ToString()));
                 double cHr = 0;
-                if (hr2 != null)
+                if (workCentreRate != null)
                 {
-                    cHr = Convert.ToDouble(hr2);
+                    cHr = Convert.ToDouble(workCentreRate);
                 }
-                var hr3 = executeScalar("SELECT TOP 1 Hourly_Cost_Rate FROM tblPersonnel WHERE Personnel_ID = " + pid );
+                var costRate = executeScalar("SELECT TOP 1 Hourly_Cost_Rate FROM tblPersonnel WHERE Personnel_ID = " + pid );
                 double pcHr = 0;
-                if (hr3 != null)
+                if (costRate != null)
                 {
-                    pcHr = Convert.ToDouble(hr3);
+                    pcHr = Convert.ToDouble(costRate);
                 }
-                var hr4 = executeScalar("SELECT TOP 1 Hourly_Charge_Out_Rate FROM tblPersonnel WHERE Personnel_ID = " + pid);
+                var chargeRate = executeScalar("SELECT TOP 1 Hourly_Charge_Out_Rate FROM tblPersonnel WHERE Personnel_ID = " + pid);
                 double pChHr = 0;
-                if (hr4 != null)
+                if (chargeRate != null)
                 {
-                    pChHr = Convert.ToDouble(hr4);
+                    pChHr = Convert.ToDouble(chargeRate);
                 }
                 SQL = "INSERT INTO tblSFDCEntries (PRO_Routing_ID, Entered_By, Created_On, Booking_Date, Start_Time, Work_Centre, Hourly_Pay_Rate ,Hourly_Cost_Rate ,Hourly_Charge_Rate, Work_Centre_Hourly_Rate,PRO_ID, Stage, Stage_Description, Qty_Complete, Machine_No) VALUES (@Routing_ID," + pid + ",'" + date.ToShortDateString() + "','" + date.ToShortDateString() + "','" + date.ToString() + "',@Work_Centre," + pHr.ToString() + "," + pcHr.ToString() + "," + pChHr.ToString() + "," + cHr.ToString() + ", @PRO_ID,0,@Stage_Description,0,0)";
                 executeNonQuery(SQL, new SqlParameter("@Routing_ID", dr["Routing_ID"]), new SqlParameter("@Work_Centre", wc), new SqlParameter("@PRO_ID", dr["PRO_ID"]), new SqlParameter("@Stage_Description", dr["Description"].ToString()));

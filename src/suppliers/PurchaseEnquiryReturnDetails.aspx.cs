@@ -151,7 +151,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                 {
                     int liid = 0; // line item id
                     double setbatchcost = 0;
-                    double pur = 0;
+                    double qty = 0;
                     double price = 0;
                     double carriage = 0;
                     double other = 0;
@@ -161,7 +161,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                     String notes = ((TextBox)row.FindControl("txtNotes")).Text.Trim();
 
                     Int32.TryParse(GridView1.DataKeys[row.RowIndex].Value.ToString(), out liid);
-                    Double.TryParse(row.Cells[7].Text, out pur);
+                    Double.TryParse(row.Cells[7].Text, out qty);
                     Double.TryParse(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text.Trim(), out setbatchcost);
                     Double.TryParse(((TextBox)row.FindControl("txtPrice")).Text.Trim(), out price);
                     Double.TryParse(((TextBox)row.FindControl("txtCarriage")).Text.Trim(), out carriage);
@@ -177,7 +177,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                         }
                     }
 
-                    saved = ws.savePurchaseEnquiryLineItem(sid, peid, liid, pur, setbatchcost, price, carriage, other, dtq, finished, notes, leadtimedays) && (saved || row.RowIndex == 0);
+                    saved = ws.savePurchaseEnquiryLineItem(sid, peid, liid, qty, setbatchcost, price, carriage, other, dtq, finished, notes, leadtimedays) && (saved || row.RowIndex == 0);
                 }
                 string companyname = ws.getCompanyName(sid);
                 string email = ws.getPurchaseEnquiryInternalContactEmail(peid);

@@ -133,9 +133,9 @@ namespace dalsator.co.uk_2018_2.suppliers
                 {
 
                     int PELineID = 0;
-                    double unitCost = 0.00;
-                    double estCost = 0.00;
-                    double currUnitCost = 0.00;
+                    double setBatchCost = 0.00;
+                    double qty = 0.00;
+                    double unitPrice = 0.00;
                     double carriage = 0.00;
                     double other = 0.00;
                     bool DTQ = false;
@@ -144,9 +144,9 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                     string notes = ((TextBox)gvr.FindControl("txtNotes")).Text.Trim();
                     Int32.TryParse(GridView1.DataKeys[gvr.RowIndex].Value.ToString(), out PELineID);
-                    Double.TryParse(gvr.Cells[7].Text, out estCost);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtSet_Batch_Cost")).Text.Trim(), out unitCost);
-                    Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.Trim(), out currUnitCost);
+                    Double.TryParse(gvr.Cells[7].Text, out qty);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtSet_Batch_Cost")).Text.Trim(), out setBatchCost);
+                    Double.TryParse(((TextBox)gvr.FindControl("txtPrice")).Text.Trim(), out unitPrice);
                     Double.TryParse(((TextBox)gvr.FindControl("txtCarriage")).Text.Trim(), out carriage);
                     Double.TryParse(((TextBox)gvr.FindControl("txtOther")).Text.Trim(), out other);
                     DTQ = ((CheckBox)gvr.FindControl("cbDTQ")).Checked;
@@ -160,7 +160,7 @@ namespace dalsator.co.uk_2018_2.suppliers
                             isFinished = true;
                         }
                     }
-                    isSaved = serv.savePurchaseEnquiryLineItemNoSID(CID, PEID, PELineID, estCost, unitCost, currUnitCost, carriage, other, DTQ, isFinished, notes, LeadTime) && (isSaved || gvr.RowIndex == 0);
+                    isSaved = serv.savePurchaseEnquiryLineItemNoSID(CID, PEID, PELineID, qty, setBatchCost, unitPrice, carriage, other, DTQ, isFinished, notes, LeadTime) && (isSaved || gvr.RowIndex == 0);
                 }
                 string spCompName = serv.getCompanyNameNoSID(CID);
                 string email = serv.getPurchaseEnquiryInternalContactEmail(PEID);
