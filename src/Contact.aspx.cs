@@ -58,7 +58,7 @@ namespace dalsator.co.uk_2018_2
                 }
                 catch (Exception ex)
                 {
-                    btnSend.Text = ("Could not send your message! ");
+                    btnSend.Text = "Could not send your message! ";
                     Response.Write("<script>window.alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>");
                 }
             }

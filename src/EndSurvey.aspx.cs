@@ -172,8 +172,8 @@ namespace dalsator.co.uk_2018_2
             
             mailMessage.Body = htmlBody;
             
-            mailMessage.To.Add(("quality@briravanengineering.example"));//strTo Email address
-            mailMessage.To.Add(("admin@bri-tec.example"));//strTo Email address
+            mailMessage.To.Add("quality@briravanengineering.example");
+            mailMessage.To.Add("admin@bri-tec.example");
 
             SmtpClient smtpClient = new SmtpClient();
 

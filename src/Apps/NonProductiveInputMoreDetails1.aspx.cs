@@ -112,11 +112,11 @@ namespace dalsator.co.uk_2018_2.Apps
                     conn.Open();
                     int retVal = cmd.ExecuteNonQuery();
                     conn.Close();
-                    return (retVal);
+                    return retVal;
                 }
                 catch (Exception)
                 {
-                    return (-1);
+                    return -1;
                 }
             }
         }
@@ -131,11 +131,11 @@ namespace dalsator.co.uk_2018_2.Apps
                     conn.Open();
                     object retObj = cmd.ExecuteScalar();
                     conn.Close();
-                    return (retObj);
+                    return retObj;
                 }
                 catch (Exception)
                 {
-                    return (null);
+                    return null;
                 }
             }
         }

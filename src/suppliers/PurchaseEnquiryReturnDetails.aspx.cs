@@ -128,10 +128,10 @@ namespace dalsator.co.uk_2018_2.suppliers
                                 ((TextBox)row.FindControl("txtNotes")).ReadOnly = false;
                             }
 
-                            ((TextBox)row.FindControl("txtSet_Batch_Cost")).Text = (((TextBox)row.FindControl("txtSet_Batch_Cost")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text).ToString("N2"));
-                            ((TextBox)row.FindControl("txtPrice")).Text = (((TextBox)row.FindControl("txtPrice")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtPrice")).Text).ToString("N2"));
-                            ((TextBox)row.FindControl("txtCarriage")).Text = (((TextBox)row.FindControl("txtCarriage")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtCarriage")).Text).ToString("N2"));
-                            ((TextBox)row.FindControl("txtOther")).Text = (((TextBox)row.FindControl("txtOther")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtOther")).Text).ToString("N2"));
+                            ((TextBox)row.FindControl("txtSet_Batch_Cost")).Text = ((TextBox)row.FindControl("txtSet_Batch_Cost")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtSet_Batch_Cost")).Text).ToString("N2");
+                            ((TextBox)row.FindControl("txtPrice")).Text = ((TextBox)row.FindControl("txtPrice")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtPrice")).Text).ToString("N2");
+                            ((TextBox)row.FindControl("txtCarriage")).Text = ((TextBox)row.FindControl("txtCarriage")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtCarriage")).Text).ToString("N2");
+                            ((TextBox)row.FindControl("txtOther")).Text = ((TextBox)row.FindControl("txtOther")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)row.FindControl("txtOther")).Text).ToString("N2");
                         }
                     }
                 }
