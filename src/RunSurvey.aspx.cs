@@ -137,7 +137,7 @@ namespace dalsator.co.uk_2018_2
                 // page ends...redirect
                 
                 //check to see whether this is the last page..
-                int notLastPage = 0;
+                int lastPage = 0;
                 string connectionLine2 = System.Configuration.ConfigurationManager.ConnectionStrings["Survey_DB"].ConnectionString;
                 SqlConnection myConnection2 = new SqlConnection(connectionLine2);
                 SqlCommand myCommand2 = new SqlCommand();
@@ -152,12 +152,12 @@ namespace dalsator.co.uk_2018_2
                     myReader2.Read();
                     if (myReader2["on_last_page"].ToString() == "True")
                     {
-                        notLastPage = 1;
+                        lastPage = 1;
                     }
                 }                
                 catch
                 {
-                    notLastPage = -1;
+                    lastPage = -1;
                 }
                 if (myReader2 != null)
                 {
@@ -165,12 +165,12 @@ namespace dalsator.co.uk_2018_2
                 }
                 myCommand2.Dispose();
                 myConnection2.Close();
-                if (notLastPage == 0)
+                if (lastPage == 0)
                 {
                     page++;
                     Response.Redirect("/RunSurvey.aspx?Survey=" + survey.ToString() + "&Page=" + page.ToString() + "&companyID=" + HttpUtility.UrlEncode(companyID) + "&companyName=" + HttpUtility.UrlEncode(companyName), true);
                 }
-                else if  (notLastPage == 1)
+                else if  (lastPage == 1)
                 {
                     Response.Redirect("/EndSurvey.aspx?Survey=" + survey.ToString()  + "&companyID=" + HttpUtility.UrlEncode(companyID) + "&companyName=" + HttpUtility.UrlEncode(companyName), true);
                 }
