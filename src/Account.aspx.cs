@@ -45,7 +45,7 @@ namespace dalsator.co.uk_2018_2
             string sessionId = webService.loginSessionID(username.Text, password.Text);
             if (sessionId != "") 
             {
-                Response.Cookies["UserSettings"]["SessionID"] = sessionId.ToString();
+                Response.Cookies["UserSettings"]["SessionID"] = sessionId;
                 Response.Cookies["UserSettings"].Expires = DateTime.Now.AddDays(1d);
                 if (rbCustomer.Checked)
                 {

@@ -70,7 +70,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                         GridView1.Columns[0].Visible = false;
 
-                        //add the totals seperatex so they can be totalled
+                        //show the prices and totals to two places so they can be totalled
                         foreach(GridViewRow gvr in GridView1.Rows)
                         {
                             ((TextBox)gvr.FindControl("txtPrice")).Text = ((TextBox)gvr.FindControl("txtPrice")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)gvr.FindControl("txtPrice")).Text).ToString("N2");
@@ -155,8 +155,8 @@ namespace dalsator.co.uk_2018_2.suppliers
                     MailAddress address = new MailAddress("website@supplier-portal.example");
                     email.From = address;
 
-                    email.Subject = "ATTENTION - Purchase Order " + POID.ToString() + "";
-                    email.Body = "<span style='font-size:20px; font-weight:600; font-family:Arial;'>Purchase Order " + POID.ToString() + " has been returned with changes.</span><br /><br /><span style='font-size:14px; font-family:Arial;'> Please check in the Required Deliveries for the changes on this PO. A summary is below: <br><br></span>" + notes + "";
+                    email.Subject = "ATTENTION - Purchase Order " + POID.ToString();
+                    email.Body = "<span style='font-size:20px; font-weight:600; font-family:Arial;'>Purchase Order " + POID.ToString() + " has been returned with changes.</span><br /><br /><span style='font-size:14px; font-family:Arial;'> Please check in the Required Deliveries for the changes on this PO. A summary is below: <br><br></span>" + notes;
                     // send emailmessage as HTML
                     email.IsBodyHtml = true;
 

@@ -76,7 +76,7 @@ namespace dalsator.co.uk_2018_2.suppliers
 
                         GridView1.Columns[0].Visible = false;
 
-                        //add the totals seperatex so they can be totalled
+                        //show the prices and totals to two places so they can be totalled
                         foreach (GridViewRow gvr in GridView1.Rows)
                         {
                             ((TextBox)gvr.FindControl("txtPrice")).Text = ((TextBox)gvr.FindControl("txtPrice")).Text == "" ? "0.00" : Convert.ToDouble(((TextBox)gvr.FindControl("txtPrice")).Text).ToString("N2");
